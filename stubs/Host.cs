@@ -1,4 +1,4 @@
-// Stand-in for the game's start. Arguments: [mod folder] [config folder] [number of maps].
+// Stand-in for RimWorld's start. Arguments: [mod folder] [config folder] [number of maps].
 using System.Reflection;
 using System.Xml.Linq;
 using RimWorld;
