@@ -82,7 +82,7 @@ namespace ConfigurableShrineChance
                                                         100 * ShrineModSettings.AdditionalMapChance, 0, 100);
             listing_Standard.Gap(26f);
             if (listing_Standard.ButtonTextLabeled("ConfigurableShrineChance_ResetLabel".Translate(),
-                "ConfigurableShrineChance_Reset".Translate(), 0, null, "ConfigurableShrineChance_ResetDesc".Translate()))
+                "ConfigurableShrineChance_Reset".Translate(), TextAnchor.UpperLeft, null, "ConfigurableShrineChance_ResetDesc".Translate()))
             {
                 ShrineModSettings.Reset();
             }

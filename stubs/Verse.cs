@@ -111,6 +111,7 @@ namespace UnityEngine
 
     public enum TextAnchor
     {
+        UpperLeft
     }
 }
 
