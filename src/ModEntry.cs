@@ -7,7 +7,6 @@
  * generated map.
  */
 using System;
-using System.Reflection.Emit;
 using HarmonyLib;
 using JetBrains.Annotations;
 using RimWorld;
